@@ -24,9 +24,8 @@ public class Enemy : MonoBehaviour
 
     void Update()
     {
-        // This vector points from the waypoint back to the enemy, so the enemy faces away from
-        // where it walks.
-        Vector3 target = transform.position - currnetPoint.position;
+        // This vector points from the enemy to the waypoint, so the enemy turns to face where it walks.
+        Vector3 target = currnetPoint.position - transform.position;
         target = Vector3.RotateTowards(transform.forward, target, RotationSpeed * Time.deltaTime, 0.0f);
         transform.rotation = Quaternion.LookRotation(target);
         transform.position = Vector3.MoveTowards(transform.position, currnetPoint.position, Speed * Time.deltaTime);

@@ -16,4 +16,11 @@ public class GameTests
         Host.Set(Object.FindObjectOfType<Resources>(), "gold", 50);
         Assert.Matches("Gold: 0 .* towers 2 ", Host.Run("click 1"));
     }
+
+    [Fact]
+    public void EnemyFacesTheWaypointThatItWalksTo()
+    {
+        Host.Run("wait 11");
+        Assert.True(Object.FindObjectOfType<Enemy>().transform.forward.x > 0.99f);
+    }
 }
