@@ -46,7 +46,7 @@ public static class Host
         }
         catch (Exception e) when (e is not TargetInvocationException)
         {
-            return "commands: hover N, leave N, click N (cell N), wait S (seconds), restart";
+            return "commands: hover N, leave N, click N, wait S, restart";
         }
         return $"{Time.time:0.00}s | {goldTxt.text} | {livesTxt.text} | enemies {string.Join(" ", Object.FindObjectsOfType<Enemy>().Select(e => e.HP))}"
             + $" | towers {Object.FindObjectsOfType<Tower>().Length} | bolts {Object.FindObjectsOfType<Bolt>().Length} | cells "

@@ -47,7 +47,7 @@ public class Enemy : MonoBehaviour
 
     private void OnTriggerEnter(Collider other)
     {
-        if (other.CompareTag("Bolt"))
+        if (other.CompareTag("Bolt") && HP > 0)
         {
             // The bolt is destroyed on any hit, so one bolt damages only one enemy.
             HP -= other.GetComponent<Bolt>().Damage;

@@ -37,8 +37,7 @@ public class spawner : MonoBehaviour
 
     void Update()
     {
-        // Spawning only runs while timerWave is under 1, and nothing shown lowers it, so a
-        // StartWave of 1 or more stops all spawning.
+        // Spawning runs while timerWave is under 1; until then it counts down.
         if (timerWave < 1)
         {
             if (timerRest > 0)
@@ -74,5 +73,7 @@ public class spawner : MonoBehaviour
                 timer = SpawnDelay;
             }
         }
+        else
+            timerWave -= Time.deltaTime;
     }
 }

@@ -150,7 +150,7 @@ public class GameObject : Object
 
     public void SendMessage(string method, object argument = null)
     {
-        foreach (MonoBehaviour b in components.OfType<MonoBehaviour>().ToArray())
+        foreach (MonoBehaviour b in components.OfType<MonoBehaviour>())
             b.Call(method, argument);
     }
 }

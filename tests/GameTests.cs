@@ -30,7 +30,13 @@ public class GameTests
     }
 
     [Fact]
-    public void SpawnerSendsEverTougherEnemies() => Assert.Contains("enemies 10 12 14 16 |", Host.Run("wait 13"));
+    public void SpawnerSendsEverTougherEnemies()
+    {
+        Assert.Contains("enemies 10 12 14 16 |", Host.Run("wait 13"));
+        UnityEngine.SceneManagement.SceneManager.LoadScene(0);
+        Host.Set(Object.FindObjectOfType<spawner>(), "StartWave", 2f);
+        Assert.Contains("enemies 10 |", Host.Run("wait 6"));
+    }
 
     [Fact]
     public void EnemyPastTheLastWaypointCostsALife()
