@@ -12,30 +12,30 @@ public class Enemy : MonoBehaviour
     public Transform[] Points;
 
     int index;
-    Transform currnetPoint;
+    Transform currentPoint;
     Resources rs;
 
     void Start()
     {
         rs = FindObjectOfType<Resources>();
         index = 0;
-        currnetPoint = Points[index];
+        currentPoint = Points[index];
     }
 
     void Update()
     {
         // This vector points from the enemy to the waypoint, so the enemy turns to face where it walks.
-        Vector3 target = currnetPoint.position - transform.position;
+        Vector3 target = currentPoint.position - transform.position;
         target = Vector3.RotateTowards(transform.forward, target, RotationSpeed * Time.deltaTime, 0.0f);
         transform.rotation = Quaternion.LookRotation(target);
-        transform.position = Vector3.MoveTowards(transform.position, currnetPoint.position, Speed * Time.deltaTime);
+        transform.position = Vector3.MoveTowards(transform.position, currentPoint.position, Speed * Time.deltaTime);
         // MoveTowards lands exactly on the waypoint, so this exact comparison is reached once the
         // step covers the remaining distance.
-        if (transform.position == currnetPoint.position)
+        if (transform.position == currentPoint.position)
         {
             index++;
             if (index < Points.Length)
-                currnetPoint = Points[index];
+                currentPoint = Points[index];
             else
             {
                 // Passing the last waypoint costs one life before the enemy is removed.
